@@ -38,13 +38,13 @@ namespace PrivoZo
             if (isInstalling) return;
             string installDir = txtInstallDir.Text.Trim();
             if (installDir.Length == 0) {
-                MessageBox.Show(this, "Vui lòng chọn thư mục cài đặt.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, "Vui lòng chọn thư mục cài đặt.", this.Text);
                 return;
             }
             try {
                 Directory.CreateDirectory(installDir);
             } catch (Exception ex) {
-                MessageBox.Show(this, "Không thể tạo thư mục cài đặt:\n" + ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, "Không thể tạo thư mục cài đặt:\n" + ex.Message, this.Text);
                 return;
             }
 
@@ -93,7 +93,7 @@ namespace PrivoZo
         private static async Task LaunchApp(string appExe)
         {
             Process app = Process.Start(new ProcessStartInfo(appExe) { WorkingDirectory = Path.GetDirectoryName(appExe) });
-            // Brings the app to the front once its window shows; gives up after about five seconds.
+            // Brings the app to the front once its window shows, for up to five seconds.
             for (int i = 0; i < 50 && app != null && !app.HasExited; i++) {
                 app.Refresh();
                 if (app.MainWindowHandle != IntPtr.Zero && IsWindowVisible(app.MainWindowHandle)) {

@@ -20,7 +20,7 @@ namespace PrivoZo
                 }
             } catch {}
 
-            // GDI+ fallback: an eye in the brand gradient, 48x28 pixels.
+            // GDI+ fallback: an eye in the brand gradient.
             Bitmap bmp = new Bitmap(48, 28);
             using (Graphics g = Graphics.FromImage(bmp))
             using (LinearGradientBrush grad = new LinearGradientBrush(new Rectangle(0, 0, 48, 28), Color.FromArgb(0, 88, 255), Color.FromArgb(0, 194, 255), LinearGradientMode.Horizontal))
@@ -57,7 +57,7 @@ namespace PrivoZo
             chkAutoLaunch = new RoundedCheckBox { Text = "Khởi chạy sau khi cài đặt", Location = new Point(32, 232), Size = new Size(400, 28), Checked = true };
             lblProgressStatus = new Label { Text = "Sẵn sàng cài đặt", Location = new Point(32, 330), Size = new Size(636, 22) };
             progressBar = new RoundedProgressBar { Location = new Point(32, 358), Size = new Size(636, 10) };
-            btnInstall = new RoundedButton { Text = "Cài đặt", Location = new Point(508, 416), Size = new Size(160, 44), Font = new Font(this.Font, FontStyle.Bold) };
+            btnInstall = new RoundedButton { Text = "Cài đặt", Location = new Point(508, 416), Size = new Size(160, 44) };
 
             btnBrowse.Click += BtnBrowse_Click;
             btnInstall.Click += BtnInstall_Click;
@@ -84,7 +84,7 @@ namespace PrivoZo
         {
             try {
                 DriveInfo drive = new DriveInfo(Path.GetPathRoot(Path.GetFullPath(txtInstallDir.Text)));
-                lblDiskSpace.Text = string.Format("Dung lượng trống trên ổ {0}: {1:0.0} GB", drive.Name, drive.AvailableFreeSpace / 1073741824.0);
+                lblDiskSpace.Text = string.Format("Dung lượng trống: {0:0.0} GB", drive.AvailableFreeSpace / 1073741824.0);
             } catch {
                 lblDiskSpace.Text = "Không đọc được dung lượng ổ đĩa của thư mục này";
             }
