@@ -36,12 +36,11 @@ namespace PrivoZo
         {
             // Title area: the window has no border, so this strip carries the logo, title and close button.
             Panel titleBar = new Panel { Dock = DockStyle.Top, Height = 56, BackColor = Color.FromArgb(12, 18, 30) };
+            Font titleFont = new Font(this.Font.FontFamily, 12f, FontStyle.Bold);
             titleBar.Paint += (s, e) => {
                 e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
                 e.Graphics.DrawImage(appLogoImg, 16, 12, 32, 32);
-                using (Font titleFont = new Font(this.Font.FontFamily, 12f, FontStyle.Bold)) {
-                    TextRenderer.DrawText(e.Graphics, this.Text, titleFont, new Point(58, 16), Color.White);
-                }
+                TextRenderer.DrawText(e.Graphics, this.Text, titleFont, new Point(58, 16), Color.White);
                 e.Graphics.DrawImage(brandEyeImg, titleBar.Width - 100, 14, 48, 28);
             };
             titleBar.MouseDown += DragWindow;
