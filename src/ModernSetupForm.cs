@@ -23,6 +23,9 @@ namespace PrivoZo
         [DllImport("gdi32.dll")]
         private static extern IntPtr CreateRoundRectRgn(int nLeftRect, int nTopRect, int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         // Extracts the EXE's embedded icon at a chosen size.
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         private static extern uint PrivateExtractIconsW(string lpszFile, int nIconIndex, int cxIcon, int cyIcon, IntPtr[] phicon, uint[] piconid, uint nIcons, uint flags);
@@ -66,7 +69,10 @@ namespace PrivoZo
             this.Font = new Font("Segoe UI", 9.5f, FontStyle.Regular);
             // Width and height get one extra pixel because the region's right and bottom edges are
             // exclusive; the ellipse size is twice the radius, so 10 gives 20x20 corners.
-            this.Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, this.Width + 1, this.Height + 1, FORM_CORNER_RADIUS * 2, FORM_CORNER_RADIUS * 2));
+            IntPtr hRgn = CreateRoundRectRgn(0, 0, this.Width + 1, this.Height + 1, FORM_CORNER_RADIUS * 2, FORM_CORNER_RADIUS * 2);
+            // FromHrgn copies the region, so the handle is still ours to free.
+            this.Region = Region.FromHrgn(hRgn);
+            DeleteObject(hRgn);
 
             // Use the EXE's associated icon for the window.
             try {
@@ -129,7 +135,8 @@ namespace PrivoZo
                         // Copying into a new Bitmap detaches the result from the icon handle,
                         // which is destroyed in the finally block before the caller ever draws the
                         // image.
-                        using (Icon ic = Icon.FromHandle(iconHandles[0])) { return new Bitmap(ic.ToBitmap()); }
+                        using (Icon ic = Icon.FromHandle(iconHandles[0]))
+                        using (Bitmap icBmp = ic.ToBitmap()) { return new Bitmap(icBmp); }
                     } finally {
                         // PrivateExtractIconsW hands ownership of the handle to the caller, and
                         // Icon.FromHandle does not take it over, so the handle must be freed here

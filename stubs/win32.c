@@ -11,6 +11,7 @@ int GdipAddPathArcI(void *path, int x, int y, int w, int h, float start, float s
 int GdipClosePathFigure(void *path);
 int GdipCreateRegionPath(void *path, void **region);
 int GdipDeletePath(void *path);
+int GdipDeleteRegion(void *region);
 
 void *CreateRoundRectRgn(int left, int top, int right, int bottom, int w, int h)
 {
@@ -25,6 +26,9 @@ void *CreateRoundRectRgn(int left, int top, int right, int bottom, int w, int h)
     GdipDeletePath(path);
     return region;
 }
+
+/* The form frees only regions this way. */
+int DeleteObject(void *obj) { return GdipDeleteRegion(obj) == 0; }
 
 /* The name comes as UTF-16; the file system takes UTF-8. */
 int DeleteFileW(const uint16_t *name)
