@@ -78,7 +78,7 @@ namespace PrivoZo
             try {
                 // ExtractAssociatedIcon can throw for unusual paths; a failure only leaves the
                 // default window icon in place.
-                appExeIcon = System.Drawing.Icon.ExtractAssociatedIcon(Application.ExecutablePath);
+                appExeIcon = Icon.ExtractAssociatedIcon(Application.ExecutablePath);
                 if (appExeIcon != null) { this.Icon = appExeIcon; }
             }
             catch {}
@@ -194,8 +194,8 @@ namespace PrivoZo
                         g.FillRectangle(grad, rect);
                     }
                     using (Pen wPen = new Pen(Color.White, 8)) {
-                        wPen.StartCap = System.Drawing.Drawing2D.LineCap.Round;
-                        wPen.EndCap = System.Drawing.Drawing2D.LineCap.Round;
+                        wPen.StartCap = LineCap.Round;
+                        wPen.EndCap = LineCap.Round;
                         g.DrawLine(wPen, 52, 24, 52, 64);
                         g.DrawLine(wPen, 36, 50, 52, 66);
                         g.DrawLine(wPen, 68, 50, 52, 66);
