@@ -129,8 +129,8 @@ namespace PrivoZo
                 uint[] iconIds = new uint[1];
                 // A return of zero, or 0xFFFFFFFF when the file cannot be read, means no icon; the
                 // zero-handle check below covers the second case.
-                uint ok = PrivateExtractIconsW(Application.ExecutablePath, 0, 128, 128, iconHandles, iconIds, 1, 0);
-                if (ok > 0 && iconHandles[0] != IntPtr.Zero) {
+                uint extracted = PrivateExtractIconsW(Application.ExecutablePath, 0, 128, 128, iconHandles, iconIds, 1, 0);
+                if (extracted > 0 && iconHandles[0] != IntPtr.Zero) {
                     try {
                         // Copying into a new Bitmap detaches the result from the icon handle,
                         // which is destroyed in the finally block before the caller ever draws the
